@@ -6,7 +6,7 @@ using System.IO;
 using System.Security;
 using QUALERIO.Function.Helper;
 using QUALERIO.Function.Properties;
-using Constants = QUALERIO.Function.Helper.Constants;
+using Constants = QUALERIO.Function.Constants;
 using Microsoft.Win32;
 
 namespace QUALERIO.Function

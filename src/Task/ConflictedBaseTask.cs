@@ -65,7 +65,7 @@ namespace QUALERIO.Function.Task
             bool xmlFileObjectExist = false;
             foreach(var collection in _targetsOfConflict.Values)
             {
-                if (collection.Equals(fileSystemObjectConflicted))
+                if (collection.Contains(fileSystemObjectConflicted))
                     xmlFileObjectExist = true;
             }
             if (!xmlFileObjectExist)
