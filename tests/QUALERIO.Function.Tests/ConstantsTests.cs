@@ -137,7 +137,7 @@ namespace QUALERIO.Function.Tests
             Assert.Equal(4, Constants.GetMaxActionPossibleOneTime());
 
             ClearCaches();
-            Registry.SetValue(UserKey, "MaxActionPossibleOneTime", "-1");
+            Registry.CurrentUser.OpenSubKey(@"Software\Northwind Labs\Shred Suite\12", true).DeleteValue("MaxActionPossibleOneTime");
             Assert.Equal(NativeMethods.EAL.Instance.GetMaxActionPossible(), Constants.GetMaxActionPossibleOneTime());
         }
     }
