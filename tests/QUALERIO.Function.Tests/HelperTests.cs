@@ -39,15 +39,16 @@ namespace QUALERIO.Function.Tests
         public void ReadableSizeTakesTheLargestUnitAndConvertsBack()
         {
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-            Assert.Equal("0 Bytes", Helper.Helper.GetReadableFileSize(0));
-            Assert.Equal("1.5 KB", Helper.Helper.GetReadableFileSize(1536));
-            foreach (long size in new[] { 512L, 1536L, 3L << 20, 5L << 29, 3L << 40 })
+            var texts = new Dictionary<long, string>
             {
-                Assert.Equal(size, Helper.Helper.ConvertToBytes(Helper.Helper.GetReadableFileSize(size)));
+                { 0, "0 Bytes" }, { 512, "512 Bytes" }, { 1536, "1.5 KB" }, { 3L << 20, "3 MB" }, { 5L << 29, "2.5 GB" }, { 3L << 40, "3 TB" }
+            };
+            foreach (var text in texts)
+            {
+                Assert.Equal(text.Value, Helper.Helper.GetReadableFileSize(text.Key));
+                Assert.Equal(text.Key, Helper.Helper.ConvertToBytes(text.Value));
             }
 
-            Assert.Equal(new[] { "512 Bytes", "3 MB", "2.5 GB", "3 TB" },
-                         new[] { 512L, 3L << 20, 5L << 29, 3L << 40 }.Select(Helper.Helper.GetReadableFileSize));
             Assert.Equal(0, Helper.Helper.ConvertToBytes("12"));
         }
 
