@@ -137,7 +137,7 @@ namespace QUALERIO.Function
                         DoAnalyseOnStart = true;
                     }
 
-                    // Any argument whose full path contains the delete list extension starts
+                    // Any argument whose full path ends with the delete list extension starts
                     // silent mode and remembers that file. The last such argument wins.
                     if (SettingsClass.EnableDeleteLists)
                     {
@@ -145,9 +145,8 @@ namespace QUALERIO.Function
                         // throws on arguments that are not valid paths, and that exception is not
                         // caught here.
                         fi = new FileInfo(arg);
-                        // Contains rather than EndsWith, so the extension text anywhere in the
-                        // path counts as a match.
-                        if (fi.FullName.Contains(DeleteListExtention()))
+                        // Only a path that ends with the extension counts as a match.
+                        if (fi.FullName.EndsWith(DeleteListExtention()))
                         {
                             StartInSilentMode = true;
                             StartedFromThisFile = fi.FullName;
@@ -324,10 +323,9 @@ namespace QUALERIO.Function
                     string fileVersion = assemblyFileVersionAttribute.Version;
                     string[] fileVersionparts = fileVersion.Split('.');
 
-                    // Only two parts are checked for, but index 2 is read, so a two-part version
-                    // such as "12.0" throws IndexOutOfRangeException. A part above 65535 or a
-                    // non-number also throws in Convert.ToUInt16.
-                    if (fileVersionparts.Length > 1)
+                    // A version without a third part, such as "12.0", gives zero. A part above
+                    // 65535 or a non-number throws in Convert.ToUInt16.
+                    if (fileVersionparts.Length > 2)
                     {
                         return Convert.ToUInt16(fileVersionparts[2]);
                     }
@@ -562,7 +560,9 @@ namespace QUALERIO.Function
         {
             get
             {
-                return string.Format(@"C:\PROGRAMDATA\Northwind Labs\Shred Suite\12.0\");
+                return string.Format(@"{0}\Northwind Labs\Shred Suite\{1}.0\",
+                                     Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
+                                     MajorAssemblyVersion);
             }
         }
         /// <summary>
@@ -719,11 +719,10 @@ namespace QUALERIO.Function
                     }
                     catch (Exception ex)
                     {
-                        // After a failed create, this call returns appData, but every later call
-                        // returns the uncreated versioned path from the cache.
+                        // After a failed create, this call and every later call return appData.
                         LogClass.LogException(ex);
                         // Set to something not null to prevent too many creating try's
-                        _programDataFolder = fileName;
+                        _programDataFolder = appData;
                         return appData;
                     }
                 }

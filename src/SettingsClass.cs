@@ -698,15 +698,15 @@ namespace QUALERIO.Function
                 int numberOfRecentDeleteLists = NumberOfRecentDeleteLists;
 
                 // Slots are numbered from 0 up to NumberOfRecentDeleteLists - 1, and each value
-                // name is the base name with the index appended. Entries that are empty, lack the
-                // extension or point to missing files are skipped, so the list can be shorter than
-                // the slot count.
+                // name is the base name with the index appended. Entries that are empty, do not end
+                // with the extension or point to missing files are skipped, so the list can be
+                // shorter than the slot count.
                 for (int i = 0; i < numberOfRecentDeleteLists; i++)
                 {
                     string registryKeyName = string.Format("{0}{1}", Resources.DeleteListFilePathRegKey, i);
                     string path = ReadFromRegistry(registryKeyName, false);
                     if (!string.IsNullOrEmpty(path) && 
-                        path.Contains(Constants.DeleteListExtention()) && 
+                        path.EndsWith(Constants.DeleteListExtention()) && 
                         File.Exists(path))
                     {
                         recentFiles.Add(path);
@@ -768,9 +768,7 @@ namespace QUALERIO.Function
                 {
                     return _language;
                 }
-                // Reads from the per-machine key, but the setter writes to the per-user key, so a
-                // value that is set here is seen only through the cache until the next start. The
-                // fallback is "de".
+                // Reads and writes both use the per-machine key, like LogGui. The fallback is "de".
                 string language = ReadFromRegistry(HKLMRegistryPath, Resources.LanguageRegKeyname, false);
                 if (string.IsNullOrEmpty(language))
                 {
@@ -782,7 +780,7 @@ namespace QUALERIO.Function
             set
             {
                 _language = value;
-                WriteToRegistry(Resources.LanguageRegKeyname, value);
+                WriteToRegistry(HKLMRegistryPath, Resources.LanguageRegKeyname, value);
             }
         }
 

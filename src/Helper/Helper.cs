@@ -63,16 +63,19 @@ namespace QUALERIO.Function.Helper
             {
                 // The hive name plus the following backslash is stripped, e.g.
                 // "HKEY_LOCAL_MACHINE\SOFTWARE\X" becomes "SOFTWARE\X". This assumes the key
-                // starts with the hive name, because Contains only checks presence. The opened key
-                // is never disposed.
-                RegistryKey key = Registry.LocalMachine.OpenSubKey(keyName.Remove(0, "HKEY_LOCAL_MACHINE".Length + 1));
-                return key != null;
+                // starts with the hive name, because Contains only checks presence.
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(keyName.Remove(0, "HKEY_LOCAL_MACHINE".Length + 1)))
+                {
+                    return key != null;
+                }
             }
 
             if (keyName.Contains("HKEY_CURRENT_USER"))
             {
-                RegistryKey key = Registry.CurrentUser.OpenSubKey(keyName.Remove(0, "HKEY_CURRENT_USER".Length + 1));
-                return key != null;
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(keyName.Remove(0, "HKEY_CURRENT_USER".Length + 1)))
+                {
+                    return key != null;
+                }
             }
             
             return false;
@@ -562,7 +565,10 @@ namespace QUALERIO.Function.Helper
 
             // True only when the HKLM\SYSTEM value is exactly the string "Yes". A missing or
             // non-string value gives false.
-            return (string)reg.GetValue("AmIBlueCon") == "Yes";
+            using (reg)
+            {
+                return reg.GetValue("AmIBlueCon") as string == "Yes";
+            }
         }
     }
 }

@@ -62,12 +62,7 @@ namespace QUALERIO.Function.Task
                 _targetsOfConflict.Add(taskConflicted, new Collection<XmlFileSystemObject>() { fileSystemObjectConflicted });
                 return;
             }
-            bool xmlFileObjectExist = false;
-            foreach(var collection in _targetsOfConflict.Values)
-            {
-                if (collection.Contains(fileSystemObjectConflicted))
-                    xmlFileObjectExist = true;
-            }
+            bool xmlFileObjectExist = _targetsOfConflict[taskConflicted].Contains(fileSystemObjectConflicted);
             if (!xmlFileObjectExist)
                 _targetsOfConflict[taskConflicted].Add(fileSystemObjectConflicted);
         }

@@ -121,7 +121,8 @@ namespace QUALERIO.Function.Tests
             Assert.True(Directory.Exists(programData));
             Assert.Equal(Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\Northwind Labs\Shred Suite\12",
                          Constants.PathToSafeErasesMyDocumentsFolder);
-            Assert.Equal(@"C:\PROGRAMDATA\Northwind Labs\Shred Suite\12.0\", Constants.PathToSafeErasesDefaultLogFolder);
+            Assert.Equal(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\Northwind Labs\Shred Suite\12.0\",
+                         Constants.PathToSafeErasesDefaultLogFolder);
             Assert.Equal(".se", Constants.DeleteListExtention());
             Assert.Equal(@"Northwind Labs\Shred Suite", Constants.PublisherRegistryPath);
         }

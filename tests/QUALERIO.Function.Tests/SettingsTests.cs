@@ -39,7 +39,6 @@ namespace QUALERIO.Function.Tests
             SettingsClass.StdMethod = Method.semGutmann;
             SettingsClass.Language = "en";
             Assert.Equal("en", SettingsClass.Language);
-            Registry.SetValue(MachineKey + @"\12", "Language", "fr");
             Registry.SetValue(MachineKey, "AffiliateID", "partner-7");
             Registry.SetValue(UserKey, "MaxActionPossibleOneTime", "3");
 
@@ -69,7 +68,7 @@ namespace QUALERIO.Function.Tests
             Assert.False(SettingsClass.StartLiveUpdateOnStart);
             Assert.True(SettingsClass.EnableDeleteLists);
             Assert.Equal(Method.semGutmann, SettingsClass.StdMethod);
-            Assert.Equal("fr", SettingsClass.Language);
+            Assert.Equal("en", SettingsClass.Language);
             Assert.Equal("partner-7", SettingsClass.AffiliateId);
             Assert.Equal(LogFolder, SettingsClass.LogDirectory);
             Assert.Equal(3, SettingsClass.MaxActionPossibleOneTime);

@@ -17,16 +17,20 @@ namespace QUALERIO.Function.Tests
             var first = new XmlFileSystemObject("/data/a.txt", XmlFileSystemObjectType.File, 3);
             var second = new XmlFileSystemObject("/data/b.txt", XmlFileSystemObjectType.File, 4);
             var task = new BaseTask();
+            var otherTask = new BaseTask();
 
             conflicts.AddSourceConflictedSystemObject(first);
             conflicts.AddSourceConflictedSystemObject(first);
             conflicts.AddTargetofConflict(task, first);
             conflicts.AddTargetofConflict(task, second);
             conflicts.AddTargetofConflict(task, second);
+            conflicts.AddTargetofConflict(otherTask, second);
+            conflicts.AddTargetofConflict(otherTask, first);
 
             Assert.Equal(new[] { first }, conflicts.SourceConflictedSystemObjects);
             Assert.True(conflicts.HasConflicts);
             Assert.Equal(new[] { first, second }, conflicts.TargetsOfConflict[task]);
+            Assert.Equal(new[] { second, first }, conflicts.TargetsOfConflict[otherTask]);
         }
 
         [Fact]
