@@ -419,7 +419,7 @@ namespace QUALERIO.Function
             get
             {
                 // Every method maps to the same help id 11.
-                Dictionary<NativeMethods.ESafeEraseMethode, int> methodTranslations =
+                Dictionary<NativeMethods.ESafeEraseMethode, int> methodHelpIds =
                     new Dictionary<NativeMethods.ESafeEraseMethode, int>
                         {
                             {NativeMethods.ESafeEraseMethode.semZeros,11},
@@ -430,7 +430,7 @@ namespace QUALERIO.Function
                             {NativeMethods.ESafeEraseMethode.semGutmann, 11}
                         };
 
-                return methodTranslations;
+                return methodHelpIds;
             }
         }
         /// <summary>

@@ -371,14 +371,14 @@ namespace QUALERIO.Function
                 }
                 // A missing value returns false without caching, so the registry is read again on
                 // the next access.
-                string anonymizeReportsKeyNameString = ReadFromRegistry(Resources.AnonymizeReportsKeyName, false);
-                if (string.IsNullOrEmpty(anonymizeReportsKeyNameString))
+                string anonymizeReportsString = ReadFromRegistry(Resources.AnonymizeReportsKeyName, false);
+                if (string.IsNullOrEmpty(anonymizeReportsString))
                 {
                     return false;
                 }
-                bool.TryParse(anonymizeReportsKeyNameString, out var anonymizeReportsKeyName);
-                _anonymizeReports = anonymizeReportsKeyName;
-                return anonymizeReportsKeyName;
+                bool.TryParse(anonymizeReportsString, out var anonymizeReports);
+                _anonymizeReports = anonymizeReports;
+                return anonymizeReports;
             }
             set
             {
@@ -462,9 +462,9 @@ namespace QUALERIO.Function
                     }
                     return true;
                 }
-                bool.TryParse(eraseClusterTipsString, out var EraseClusterTips);
-                _eraseClusterTips = EraseClusterTips;
-                return EraseClusterTips;
+                bool.TryParse(eraseClusterTipsString, out var eraseClusterTips);
+                _eraseClusterTips = eraseClusterTips;
+                return eraseClusterTips;
             }
             set
             {
@@ -957,9 +957,9 @@ namespace QUALERIO.Function
                 {
                     return true;
                 }
-                bool.TryParse(totalEraseString, out var totalEraseLocked);
-                _policyAllowTotalErase = totalEraseLocked;
-                return totalEraseLocked;
+                bool.TryParse(totalEraseString, out var totalEraseAllowed);
+                _policyAllowTotalErase = totalEraseAllowed;
+                return totalEraseAllowed;
             }
         }
 
@@ -980,9 +980,9 @@ namespace QUALERIO.Function
                 {
                     return true;
                 }
-                bool.TryParse(driveEraseString, out var driveEraseLocked);
-                _policyAllowDriveErase = driveEraseLocked;
-                return driveEraseLocked;
+                bool.TryParse(driveEraseString, out var driveEraseAllowed);
+                _policyAllowDriveErase = driveEraseAllowed;
+                return driveEraseAllowed;
             }
         }
 
@@ -1003,9 +1003,9 @@ namespace QUALERIO.Function
                 {
                     return true;
                 }
-                bool.TryParse(volumeEraseString, out var volumeEraseLocked);
-                _policyAllowVolumeErase = volumeEraseLocked;
-                return volumeEraseLocked;
+                bool.TryParse(volumeEraseString, out var volumeEraseAllowed);
+                _policyAllowVolumeErase = volumeEraseAllowed;
+                return volumeEraseAllowed;
             }
         }
 

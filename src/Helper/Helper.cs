@@ -102,8 +102,8 @@ namespace QUALERIO.Function.Helper
                         continue;
                     }
 
-                    Process[] herAndThere = Process.GetProcessesByName(name);
-                    if (herAndThere.Length > 0)
+                    Process[] processes = Process.GetProcessesByName(name);
+                    if (processes.Length > 0)
                     {
                         return true;
                     }
