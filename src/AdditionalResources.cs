@@ -56,9 +56,7 @@ namespace QUALERIO.Function
         {
             try
             {
-                string stringResource = _resourceManager.GetString(resourceName);
-
-                return stringResource;
+                return _resourceManager.GetString(resourceName);
             }
             catch (Exception ex)
             {

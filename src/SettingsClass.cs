@@ -6,7 +6,6 @@ using System.IO;
 using System.Security;
 using QUALERIO.Function.Helper;
 using QUALERIO.Function.Properties;
-using Constants = QUALERIO.Function.Constants;
 using Microsoft.Win32;
 
 namespace QUALERIO.Function
@@ -1051,8 +1050,7 @@ namespace QUALERIO.Function
                 // not cached, so every later call parses and logs it again.
                 try
                 {
-                    object? eSafeEraseMethode = Enum.Parse(typeof(NativeMethods.ESafeEraseMethode), stdMethodString);
-                    _policyStdMethod = (NativeMethods.ESafeEraseMethode)eSafeEraseMethode;
+                    _policyStdMethod = (NativeMethods.ESafeEraseMethode)Enum.Parse(typeof(NativeMethods.ESafeEraseMethode), stdMethodString);
                 }
                 catch (ArgumentException argumentException)
                 {

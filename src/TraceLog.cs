@@ -33,8 +33,7 @@ namespace QUALERIO.Function
                 Directory.CreateDirectory(path);
             }
 
-            string fileName = string.Format(CultureInfo.CurrentCulture, "{0}",
-                                            DateTime.Today.ToString("yyyy-MM-dd", CultureInfo.CurrentCulture));
+            string fileName = DateTime.Today.ToString("yyyy-MM-dd", CultureInfo.CurrentCulture);
             string filePath = Path.Combine(path, fileName);
             _textWriter = new TextWriterTraceListener(filePath);
             // Registered globally, so all Trace output in the process goes to this file.

@@ -37,8 +37,7 @@ namespace QUALERIO.Function.Helper
                     _isAdministrator = principal.IsInRole(WindowsBuiltInRole.Administrator);
                 }
 
-                // _isAdministrator is always set by this point, so the conversion never sees null.
-                return Convert.ToBoolean(_isAdministrator);
+                return _isAdministrator.Value;
             }
         }
 
@@ -308,13 +307,9 @@ namespace QUALERIO.Function.Helper
                                      Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Internet Explorer\\PageSetup", true);
                 }
 
-                string key = "header";
-                object value = string.Empty;
                 // ReSharper disable once PossibleNullReferenceException
-                writeHeadlines.SetValue(key, value);
-                key = "footer";
-                value = string.Empty;
-                writeHeadlines.SetValue(key, value);
+                writeHeadlines.SetValue("header", string.Empty);
+                writeHeadlines.SetValue("footer", string.Empty);
                 writeHeadlines.Close();
             }
             // ReSharper disable once EmptyGeneralCatchClause
@@ -373,25 +368,25 @@ namespace QUALERIO.Function.Helper
                 // "##.##" drops leading zeros and trailing decimals, e.g. 1.5 TB shows "1.5" and
                 // exactly 2 TB shows "2".
                 result = String.Format("{0:##.##} {1}",
-                                       (float)byteCount / (float)Convert.ToInt64(QUALERIO.Function.Properties.Resources.TeraByteToBytesMultiplicator),
+                                       (float)byteCount / Convert.ToInt64(QUALERIO.Function.Properties.Resources.TeraByteToBytesMultiplicator),
                                        Strings.TerabytesAbbreviation);
             }
             else if (byteCount >= (Convert.ToInt64(QUALERIO.Function.Properties.Resources.GigaByteToBytesMultiplicator)))
             {
                 result = String.Format("{0:##.##} {1}",
-                                       (float)byteCount / (float)Convert.ToInt64(QUALERIO.Function.Properties.Resources.GigaByteToBytesMultiplicator),
+                                       (float)byteCount / Convert.ToInt64(QUALERIO.Function.Properties.Resources.GigaByteToBytesMultiplicator),
                                        Strings.GigabytesAbbreviation);
             }
             else if (byteCount >= (Convert.ToInt64(QUALERIO.Function.Properties.Resources.MegaByteToBytesMultiplicator)))
             {
                 result = String.Format("{0:##.##} {1}",
-                                       (float)byteCount / (float)Convert.ToInt64(QUALERIO.Function.Properties.Resources.MegaByteToBytesMultiplicator),
+                                       (float)byteCount / Convert.ToInt64(QUALERIO.Function.Properties.Resources.MegaByteToBytesMultiplicator),
                                        Strings.MegabytesAbbreviation);
             }
             else if (byteCount >= (Convert.ToInt64(QUALERIO.Function.Properties.Resources.KiloByteToBytesMultiplicator)))
             {
                 result = String.Format("{0:##.##} {1}",
-                                       (float)byteCount / (float)Convert.ToInt64(QUALERIO.Function.Properties.Resources.KiloByteToBytesMultiplicator),
+                                       (float)byteCount / Convert.ToInt64(QUALERIO.Function.Properties.Resources.KiloByteToBytesMultiplicator),
                                        Strings.KilobytesAbbreviation);
             }
             else if ((byteCount > 0) && (byteCount < (Convert.ToInt64(QUALERIO.Function.Properties.Resources.KiloByteToBytesMultiplicator))))
